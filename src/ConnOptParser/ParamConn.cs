@@ -3,6 +3,17 @@ using System.IO.Ports;
 
 namespace ConnOptParser
 {
+	/// <summary>
+	/// 接続方式
+	/// </summary>
+	public enum ConnType
+	{
+		ETH,
+		TCP,
+		UDP,
+		COM,
+	}
+
 	//############################################################################
 	public class ParamConn
 	{

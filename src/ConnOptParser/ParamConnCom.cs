@@ -10,7 +10,7 @@ namespace ConnOptParser
     public class ParamConnCom : ParamConn
     {
         public ParamConnCom() {
-            this.Type = ParamConn.ConnType.COM;
+            this.Type = ConnType.COM;
             this.PortNo = 0;
             this.BaudRate =  9600;
             this.Parity = Parity.Odd;

@@ -6,8 +6,6 @@ using System.Runtime.InteropServices;
 using ORiN2.CAO.Provider.Utility;
 using ConnOptParser;
 using ORiN2.ManagedCaoProvBase;
-using TEC.BCP.Component;
-using CaoProv.TEC.TPCL.CaoTPCL;
 using CaoProv.TEC.TPCL.Properties;
 
 namespace CaoProv.TEC.TPCL
