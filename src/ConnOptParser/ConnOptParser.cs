@@ -469,9 +469,6 @@ namespace ConnOptParser
 		public static ParamConn GetConnectOption(String bstrSorce, ParamConn defParam = null)
 		{
 			OptionStringParser parser = new OptionStringParser(bstrSorce);
-			// The indexer result is dereferenced, so the option text must yield a non-null DevID
-			// entry.
-			Console.Write(parser["DevID"].ToString());
 
 			return GetConnectOption(parser, defParam);
 		}
