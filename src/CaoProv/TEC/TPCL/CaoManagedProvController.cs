@@ -281,6 +281,9 @@ namespace CaoProv.TEC.TPCL
                 case "Reset":
                     ret = Reset(data);
                     break;
+                case "SetPCSave":
+                    ret = SetPCSave(data);
+                    break;
                 default:
                     //ここに入ることはないはず。
                     break;
@@ -663,7 +666,7 @@ namespace CaoProv.TEC.TPCL
                             // The outer quotes are cut off on both sides and doubled quotes become
                             // one. For 3="ab""c" this gives ab"c. The end cut assumes every line
                             // ends with a quote.
-                            string objdata = readStr.Substring(j + 2, readStr.Length - 2 - (j + 2));
+                            string objdata = readStr.Substring(j + 2, readStr.Length - 1 - (j + 2));
                             objdata = objdata.Replace("\"\"", "\"");
                             Sample.Add(int.Parse(key), objdata);
                         }
@@ -1076,7 +1079,7 @@ namespace CaoProv.TEC.TPCL
 
             lock (lockObj)
             {
-                // The default parameter is 1. This method does not update ResultCode.
+                // The default parameter is 1.
                 adjust = 1;
 
                 if (!IsNullOrDBNullObject(option))
@@ -1088,6 +1091,7 @@ namespace CaoProv.TEC.TPCL
                 }
 
                 bool res = bcpControl.SetPCSave(adjust, out lCode);
+                ResultCode = lCode;
 
                 return res;
             }
