@@ -14,7 +14,8 @@ namespace CaoProv.Tests
             return ConnOptParser.ConnOptParser.GetConnectOption(option, defParam);
         }
 
-        // The option strings of the class's remarks that its patterns accept, on loopback addresses.
+        // The option strings of the class's remarks that its patterns accept, on loopback addresses,
+        // then the other keys.
         [Theory]
         [InlineData("Conn=COM:3:57600:n:8:1", "Conn=COM:3:57600:N:8:1:0")]
         [InlineData("Conn=tcp:127.0.0.1:25000", "Conn=TCP:127.0.0.1:25000:255.255.255.255:30040")]
@@ -23,7 +24,10 @@ namespace CaoProv.Tests
         [InlineData("Conn=tcp:127.0.0.1:25000:127.0.0.2", "Conn=TCP:127.0.0.1:25000:127.0.0.2:30040")]
         [InlineData("Server=127.0.0.1, Port=25000", "Conn=ETH:127.0.0.1:25000:255.255.255.255:30040")]
         [InlineData("Server=127.0.0.1, Port=25000, UDP=true", "Conn=UDP:127.0.0.1:25000")]
-        public void StringOverloadParsesDocumentedOptions(string option, string expected)
+        [InlineData("Port=3", "Conn=COM:3:9600:O:8:1:0")]
+        [InlineData("COM=4:19200", "Conn=COM:4:19200:O:8:1:0")]
+        [InlineData("Server=127.0.0.1, UDP=false, MyIP=127.0.0.2, MyPort=4963", "Conn=TCP:127.0.0.1:30040:127.0.0.2:4963")]
+        public void StringOverloadParsesOptions(string option, string expected)
         {
             Assert.Equal(expected, Parse(option).ToString());
         }
@@ -39,15 +43,6 @@ namespace CaoProv.Tests
             Assert.Equal(7, com.DataBits);
             Assert.Equal(StopBits.OnePointFive, com.StopBits);
             Assert.Equal(Handshake.RequestToSend, com.Flow);
-        }
-
-        [Theory]
-        [InlineData("Port=3", "Conn=COM:3:9600:O:8:1:0")]
-        [InlineData("COM=4:19200", "Conn=COM:4:19200:O:8:1:0")]
-        [InlineData("Server=127.0.0.1, UDP=false, MyIP=127.0.0.2, MyPort=4963", "Conn=TCP:127.0.0.1:30040:127.0.0.2:4963")]
-        public void KeysChooseTransportAndFillSettings(string option, string expected)
-        {
-            Assert.Equal(expected, Parse(option).ToString());
         }
 
         [Fact]
