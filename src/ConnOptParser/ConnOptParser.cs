@@ -368,15 +368,15 @@ namespace ConnOptParser
 			// MyIP, MyPort and UDP apply only on top of an Ethernet result and throw on a COM one.
 			if (parser.ContainsKey(OPTION_KEY_MYIP))
 			{
+				if ((spec & PARAM_ETH_SRCIP) != 0)
+				{
+					Marshal.ThrowExceptionForHR(HRES_OVERLOADING_OPTION);
+				}
+
 				ParamConnEth param = result as ParamConnEth;
 				if (param == null)
 				{
 					Marshal.ThrowExceptionForHR(HRES_NONE_OPTION);
-				}
-
-				if ((spec & PARAM_ETH_SRCIP) != 0)
-				{
-					Marshal.ThrowExceptionForHR(HRES_OVERLOADING_OPTION);
 				}
 
 				string ipStr = parser.GetOption(OPTION_KEY_MYIP);
@@ -393,15 +393,15 @@ namespace ConnOptParser
 
 			if (parser.ContainsKey(OPTION_KEY_MYPORT))
 			{
+				if ((spec & PARAM_ETH_SRCPORT) != 0)
+				{
+					Marshal.ThrowExceptionForHR(HRES_OVERLOADING_OPTION);
+				}
+
 				ParamConnEth param = result as ParamConnEth;
 				if (param == null)
 				{
 					Marshal.ThrowExceptionForHR(HRES_NONE_OPTION);
-				}
-
-				if ((spec & PARAM_ETH_SRCPORT) != 0)
-				{
-					Marshal.ThrowExceptionForHR(HRES_OVERLOADING_OPTION);
 				}
 
 				string portStr = parser.GetOption(OPTION_KEY_MYPORT);
@@ -422,17 +422,17 @@ namespace ConnOptParser
 
 			if (parser.ContainsKey(OPTION_KEY_UDP))
 			{
+				// A transport type already fixed by "tcp:" or "udp:", or by a COM key, makes UDP a
+				// duplicate; only an "eth:" address leaves it open.
+				if ((spec & PARAM_TYPE) != 0)
+				{
+					Marshal.ThrowExceptionForHR(HRES_OVERLOADING_OPTION);
+				}
+
 				ParamConnEth param = result as ParamConnEth;
 				if (param == null)
 				{
 					Marshal.ThrowExceptionForHR(HRES_NONE_OPTION);
-				}
-
-				// A transport type already fixed by "tcp:" or "udp:" makes UDP a duplicate; only an
-				// "eth:" address leaves it open.
-				if ((spec & PARAM_TYPE) != 0)
-				{
-					Marshal.ThrowExceptionForHR(HRES_OVERLOADING_OPTION);
 				}
 
 				string udpStr = parser.GetOption(OPTION_KEY_UDP);
@@ -586,8 +586,8 @@ namespace ConnOptParser
 			match = REGEX_COM.Match(pars);
 			if (match.Success)
 			{
-				// A COM match claims every Ethernet bit and the type bit, so a later Server or Port
-				// key counts as a duplicate.
+				// A COM match claims every Ethernet bit and the type bit, so later Ethernet keys
+				// count as duplicates.
 				flag |= PARAM_ETH_MASK;
 				flag |= PARAM_TYPE;
 				ParamConnCom tmp;

@@ -58,14 +58,14 @@ namespace CaoProv.Tests
             Assert.Equal("Conn=COM:5:9600:O:8:1:0", Parse("COM=5", defEth).ToString());
         }
 
-        // MyIP, MyPort or UDP on a COM result have no setting to go to.
+        // A COM result claims every Ethernet setting, so MyIP, MyPort or UDP on it count as given twice.
         [Theory]
         [InlineData("Conn=tcp:127.0.0.1, UDP=true", 0x80000906)]
         [InlineData("Server=127.0.0.1, COM=1", 0x80000906)]
         [InlineData("Conn=tcp:127.0.0.1:25000, Port=26000", 0x80000906)]
-        [InlineData("COM=1, MyIP=127.0.0.2", 0x80000907)]
-        [InlineData("COM=1, MyPort=4963", 0x80000907)]
-        [InlineData("Conn=com:1, UDP=true", 0x80000907)]
+        [InlineData("COM=1, MyIP=127.0.0.2", 0x80000906)]
+        [InlineData("COM=1, MyPort=4963", 0x80000906)]
+        [InlineData("Conn=com:1, UDP=true", 0x80000906)]
         [InlineData("MyIP=127.0.0.2", 0x80000907)]
         [InlineData("", 0x80000907)]
         public void SettingsGivenTwiceOrNoTransportRaiseHResult(string option, uint hresult)
