@@ -25,7 +25,7 @@ namespace CaoProv.Tests
         {
             Directory.CreateDirectory(folder);
             layout = WriteLayout("label.lfm", "[Object]", "1=Text,\"Item\",10,10", "2=Text,\"Price\",10,20", "3=Text,\"Memo\",10,30",
-                "[Format]", "1=ignored", "[Sample]", "1=\"品名\"", "2=\"1\"\"2\"");
+                "", "[Format]", "1=ignored", "[Sample]", "", "1=\"品名\"", "2=\"1\"\"2\"");
         }
 
         public void Dispose()

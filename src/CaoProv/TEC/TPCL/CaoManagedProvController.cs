@@ -638,14 +638,15 @@ namespace CaoProv.TEC.TPCL
                 while ((readStr = sr.ReadLine()) != null)
                 {
                     // A bracketed line switches sections. Any section other than [Object] or
-                    // [Sample] turns both flags off, so its lines are ignored.
+                    // [Sample] turns both flags off, so its lines are ignored, and so is a line
+                    // without "=", such as a blank line.
                     if (readStr.StartsWith("[") && readStr.EndsWith("]"))
                     {
                         // Object：もしObjectだったらフラグを立てる
                         isObject = readStr == "[Object]";
                         isSample = readStr == "[Sample]";
                     }
-                    else
+                    else if (readStr.Contains("="))
                     {
                         if (isObject)
                         {
@@ -655,8 +656,8 @@ namespace CaoProv.TEC.TPCL
                             string objdata = readStr.Substring(j + 1);
                             string[] split_objdata = objdata.Split(',');
                             // The name is the second comma-separated field with its quotes
-                            // removed. A line without "=" or a duplicate number throws, and a
-                            // duplicate name throws later at Add.
+                            // removed. A duplicate number throws, and a duplicate name throws
+                            // later at Add.
                             Object.Add(int.Parse(key), split_objdata[1].Trim('\"'));
                         }
                         if (isSample)
