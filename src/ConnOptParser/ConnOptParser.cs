@@ -90,7 +90,7 @@ namespace ConnOptParser
 		/// <summary>
 		/// Ethernet接続解析正規表現文字列
 		/// </summary>
-		private static readonly string STR_REGEX_ETH = string.Format(@"^(?<Type>eth|tcp|udp):(?<DstAddr>{0})(:(?<DstPort>{1})(:(?<SrcAddr>{0})(:(?<SrdPort>{1}))?)?)?$",
+		private static readonly string STR_REGEX_ETH = string.Format(@"^(?<Type>eth|tcp|udp):(?<DstAddr>{0})(:(?<DstPort>{1})(:(?<SrcAddr>{0})(:(?<SrcPort>{1}))?)?)?$",
 			STR_REGEX_IP, STR_REGEX_NUM);
 
 		/// <summary>
@@ -182,7 +182,7 @@ namespace ConnOptParser
 		/// <summary>
 		/// フロー制御設定フラグ
 		/// </summary>
-		private static readonly uint PARAM_COM_FLAW = 0x20;
+		private static readonly uint PARAM_COM_FLOW = 0x20;
 
 		/// <summary>
 		/// Ethernetパラメータ設定フラグ
@@ -436,13 +436,13 @@ namespace ConnOptParser
 				}
 
 				string udpStr = parser.GetOption(OPTION_KEY_UDP);
-				Boolean isTCP;
+				Boolean isUDP;
 				// Only "true" and "false" in any letter case are accepted; true selects UDP.
-				if (Boolean.TryParse(udpStr, out isTCP) == false)
+				if (Boolean.TryParse(udpStr, out isUDP) == false)
 				{
 					throw new ArgumentException();
 				}
-				param.Type = isTCP ? ConnType.UDP : ConnType.TCP;
+				param.Type = isUDP ? ConnType.UDP : ConnType.TCP;
 				result = param;
 
 				spec |= PARAM_TYPE;
@@ -466,9 +466,9 @@ namespace ConnOptParser
 		/// - MyPort = <PCとして動作するポート番号><br />
 		/// - UDP = <true | false ※デフォルト False><br />
 		/// </remarks>
-		public static ParamConn GetConnectOption(String bstrSorce, ParamConn defParam = null)
+		public static ParamConn GetConnectOption(String bstrSource, ParamConn defParam = null)
 		{
-			OptionStringParser parser = new OptionStringParser(bstrSorce);
+			OptionStringParser parser = new OptionStringParser(bstrSource);
 
 			return GetConnectOption(parser, defParam);
 		}
@@ -542,7 +542,6 @@ namespace ConnOptParser
 				tmp.DestIP = dstIp;
 				flag |= PARAM_ETH_DESTIP;
 
-				// Group names must match the pattern text exactly, including "SrdPort".
 				string portStr = match.Groups["DstPort"].Value;
 				if (string.IsNullOrEmpty(portStr) == false)
 				{
@@ -568,7 +567,7 @@ namespace ConnOptParser
 					flag |= PARAM_ETH_SRCIP;
 				}
 
-				string myPortStr = match.Groups["SrdPort"].Value;
+				string myPortStr = match.Groups["SrcPort"].Value;
 				if (string.IsNullOrEmpty(myPortStr) == false)
 				{
 					int portNo;
@@ -710,7 +709,7 @@ namespace ConnOptParser
 					// The pattern limits the digit to 0-3, so the cast always lands inside the
 					// Handshake range.
 					tmp.Flow = (Handshake)num;
-					flag |= PARAM_COM_FLAW;
+					flag |= PARAM_COM_FLOW;
 				}
 				return tmp;
 			}
