@@ -396,7 +396,7 @@ namespace CaoProv.TEC.TPCL
                 int value = GetIntValueFromParser(parser, key);
                 // Only 1 or 2 is accepted; when the key is absent, 1 is used. In mode 1 the close
                 // waits for the send buffer and a reset with parameter 1 sleeps.
-                if (value < 1 || 2 < value)
+                if (value < SystemConstant.CON_MIN_VAL_ISSUE_MODE || SystemConstant.CON_MAX_VAL_ISSUE_MODE < value)
                 {
                     throw new ArgumentOutOfRangeException(key);
                 }
@@ -405,7 +405,7 @@ namespace CaoProv.TEC.TPCL
             }
             else
             {
-                IssueMode = 1;
+                IssueMode = SystemConstant.CON_DEFAULT_VAL_ISSUE_MODE;
             }
 
             key = "LfmFilePath";
@@ -519,12 +519,12 @@ namespace CaoProv.TEC.TPCL
             // The status string is read by fixed position: characters 0-1 are the number,
             // character 2 the type, characters 3-6 the expected issue count. A string shorter than
             // 3 characters throws here, and one shorter than 7 throws at the count parse below.
-            if (int.TryParse(printerStatus.Substring(2, 1), out statType))
+            if (int.TryParse(printerStatus.Substring(SystemConstant.CON_STATUS_TYPE_START_INDEX, SystemConstant.CON_STATUS_TYPE_LENGTH), out statType))
             {
                 StatusType = statType;
             }
 
-            string statNo = printerStatus.Substring(0, 2);
+            string statNo = printerStatus.Substring(SystemConstant.CON_STATUS_NO_START_INDEX, SystemConstant.CON_STATUS_NO_LENGTH);
             int issueCount;
             // If the type character is not a digit, statType stays 0 from TryParse, so neither the
             // request number nor the auto-send number is set.
@@ -542,7 +542,7 @@ namespace CaoProv.TEC.TPCL
 
             // For a status like "011" followed by "0005", this gives type 1, request number "01"
             // and an expected count of 5.
-            if (int.TryParse(printerStatus.Substring(3, 4), out issueCount))
+            if (int.TryParse(printerStatus.Substring(SystemConstant.CON_STATUS_ISSUE_EXPECTED_COUNT_START_INDEX, SystemConstant.CON_STATUS_ISSUE_EXPECTED_COUNT_LENGTH), out issueCount))
             {
                 StatusIssueExpectedCount = issueCount;
             }
@@ -564,13 +564,13 @@ namespace CaoProv.TEC.TPCL
             {
                 // Only this result code carries a printer status; any other code is sent on as a
                 // type-2 message with empty text, and the stored status is not changed.
-                case 0x800A044E:
-                    messageType = 1;
+                case SystemConstant.CON_RESULT_CODE_PRINTER_STATUS:
+                    messageType = (int)SystemConstant.MessageNumber.PrinterStatus;
                     message = printerStatus;
                     SetPrinterStatus(printerStatus);
                     break;
                 default:
-                    messageType = 2;
+                    messageType = (int)SystemConstant.MessageNumber.OtherStatus;
                     message = string.Empty;
                     break;
             }
@@ -739,11 +739,11 @@ namespace CaoProv.TEC.TPCL
             {
                 long lCode;
                 int SendBuffCount;  //送信バッファの件数
-                using (OneShotTimer limitTimer = new OneShotTimer(5000))
+                using (OneShotTimer limitTimer = new OneShotTimer(SystemConstant.CON_VAL_GET_SEND_BUFF_COUNT_WAIT_MILLISECOND))
                 {
                     //排紙指示モード指定が「非同期」の場合、送信バッファにある
                     //コマンドが全て送信されるのを待つ必要がある。
-                    if (IssueMode == 1)
+                    if (IssueMode == (int)SystemConstant.IssueMode.SendSync)
                     {
                         //送信バッファにあるデータが全て送信されるまでループ
                         do
@@ -830,19 +830,19 @@ namespace CaoProv.TEC.TPCL
                 {
                     if (option.GetType().Equals(typeof(int[])))
                     {
-                        int[] opetions = (int[])option;
-                        if (opetions.Length > 0)
+                        int[] options = (int[])option;
+                        if (options.Length > 0)
                         {
-                            adjust = opetions[0];
+                            adjust = options[0];
                         }
                         else
                         {
                             throw new ArgumentException();
                         }
 
-                        if (opetions.Length > 1)
+                        if (options.Length > 1)
                         {
-                            cutCount = opetions[1];
+                            cutCount = options[1];
                         }
                     }
                     else
@@ -1019,12 +1019,12 @@ namespace CaoProv.TEC.TPCL
         {
             // The default wait is 3 seconds. An int[] of {parameter, seconds} replaces both, and
             // an empty array keeps parameter 0.
-            int param, second = 3;
+            int param, second = SystemConstant.CON_DEFAULT_VAL_WAIT;
             long lCode;
 
             lock (lockObj)
             {
-                param = 0;
+                param = SystemConstant.CON_DEFAULT_VAL_RESET_TYPE;
 
                 if (!IsNullOrDBNullObject(option))
                 {
@@ -1032,14 +1032,14 @@ namespace CaoProv.TEC.TPCL
                     {
                         if (option.GetType().Equals(typeof(int[])))
                         {
-                            int[] opetions = (int[])option;
-                            if (opetions.Length > 0)
+                            int[] options = (int[])option;
+                            if (options.Length > 0)
                             {
-                                param = opetions[0];
+                                param = options[SystemConstant.CON_EXC_RESET_OPTION_INDEX_RESET_TYPE];
                             }
-                            if (opetions.Length > 1)
+                            if (options.Length > 1)
                             {
-                                second = opetions[1];
+                                second = options[SystemConstant.CON_EXC_RESET_OPTION_INDEX_WAIT];
                             }
                         }
                         else
@@ -1053,7 +1053,7 @@ namespace CaoProv.TEC.TPCL
                 ResultCode = lCode;
 
                 // パラメータが1かつ排紙指示モードが1の場合
-                if (1 == param && IssueMode == 1)
+                if (1 == param && IssueMode == (int)SystemConstant.IssueMode.SendSync)
                 {
                     // 指定値実行
                     Thread.Sleep(new TimeSpan(0, 0, second));
