@@ -412,7 +412,7 @@ namespace CaoProv.TEC.TPCL
             if (parser.ContainsKey(key))
             {
                 string value = parser[key];
-                if (value == null || string.IsNullOrWhiteSpace(value.ToString()))
+                if (value == null || string.IsNullOrWhiteSpace(value))
                 {
                     throw new ArgumentException(string.Format(Resources.MSG_ERR_IS_NULL_OR_WHITE_SPACE, key));
                 }
@@ -435,23 +435,22 @@ namespace CaoProv.TEC.TPCL
             if (parser.ContainsKey(key))
             {
                 string value = parser[key];
-                if (value == null || string.IsNullOrWhiteSpace(value.ToString()))
+                if (value == null || string.IsNullOrWhiteSpace(value))
                 {
                     throw new ArgumentException(string.Format(Resources.MSG_ERR_IS_NULL_OR_WHITE_SPACE, key));
                 }
                 // The directory must exist when the connection is made. Without this key, the
                 // folder of this assembly is used.
-                if (!Directory.Exists(value.ToString()))
+                if (!Directory.Exists(value))
                 {
                     throw new DirectoryNotFoundException(string.Format(Resources.MSG_ERR_DIRECTORY_NOT_FOUND, key));
                 }
 
-                bcpControl.SystemPath = value.ToString();
+                bcpControl.SystemPath = value;
             }
             else
             {
-                string value = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                bcpControl.SystemPath = value;
+                bcpControl.SystemPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             }
 
             key = "UsePrinter";
@@ -628,12 +627,11 @@ namespace CaoProv.TEC.TPCL
             // Sampleを見つければフラグを立てる
             bool isSample = false;
 
-            Dictionary<int, string> Object = new Dictionary<int, string>();
-            Dictionary<int, string> Sample = new Dictionary<int, string>();
+            Dictionary<int, string> objectNames = new Dictionary<int, string>();
+            Dictionary<int, string> sampleValues = new Dictionary<int, string>();
 
             // エンコードしよう
-            string encodingName = Resources.LFM_FILE_ENCODE;
-            using (StreamReader sr = new StreamReader(LfmFilePath, Encoding.GetEncoding(encodingName)))
+            using (StreamReader sr = new StreamReader(LfmFilePath, Encoding.GetEncoding(Resources.LFM_FILE_ENCODE)))
             {
                 while ((readStr = sr.ReadLine()) != null)
                 {
@@ -658,7 +656,7 @@ namespace CaoProv.TEC.TPCL
                             // The name is the second comma-separated field with its quotes
                             // removed. A duplicate number throws, and a duplicate name throws
                             // later at Add.
-                            Object.Add(int.Parse(key), split_objdata[1].Trim('\"'));
+                            objectNames.Add(int.Parse(key), split_objdata[1].Trim('\"'));
                         }
                         if (isSample)
                         {
@@ -669,7 +667,7 @@ namespace CaoProv.TEC.TPCL
                             // ends with a quote.
                             string objdata = readStr.Substring(j + 2, readStr.Length - 1 - (j + 2));
                             objdata = objdata.Replace("\"\"", "\"");
-                            Sample.Add(int.Parse(key), objdata);
+                            sampleValues.Add(int.Parse(key), objdata);
                         }
                     }
                 }
@@ -677,10 +675,10 @@ namespace CaoProv.TEC.TPCL
 
 
             // Object定義
-            foreach (KeyValuePair<int, string> pair in Object)
+            foreach (KeyValuePair<int, string> pair in objectNames)
             {
                 string valData = string.Empty;
-                if (Sample.TryGetValue(pair.Key, out valData))
+                if (sampleValues.TryGetValue(pair.Key, out valData))
                 {
                     ObjectDataDic.Add(pair.Value, valData);
                 }
@@ -1159,7 +1157,7 @@ namespace CaoProv.TEC.TPCL
 
         public int CompareTo(SystemVariableInfo other)
         {
-            int ret = ((Enum)ParentObject).CompareTo(other.ParentObject);
+            int ret = ParentObject.CompareTo(other.ParentObject);
             if (ret == 0)
             {
                 ret = Name.ToUpper().CompareTo(other.Name.ToUpper());
@@ -1228,7 +1226,7 @@ namespace CaoProv.TEC.TPCL
 
         public int CompareTo(UserVariableInfo other)
         {
-            int ret = ((Enum)ParentObject).CompareTo(other.ParentObject);
+            int ret = ParentObject.CompareTo(other.ParentObject);
             if (ret == 0)
             {
                 ret = Name.ToUpper().CompareTo(other.Name.ToUpper());

@@ -288,7 +288,6 @@ namespace CaoProv.TEC.TPCL
         {
             UserVariableInfo info = GetUserVariableInfo();
 
-            var varName = info.Name.ToUpper();
             var parentObjType = info.ParentObject;
             bool notImplemented = false;
             object varVal = null;
@@ -461,7 +460,6 @@ namespace CaoProv.TEC.TPCL
         {
             UserVariableInfo info = GetUserVariableInfo();
 
-            var varName = info.Name.ToUpper();
             var parentObjType = info.ParentObject;
             bool notImplemented = false;
             switch (parentObjType)
